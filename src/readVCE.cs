@@ -1,0 +1,25 @@
+using System.IO;
+using UnityEngine;
+
+public class readVCE : MonoBehaviour
+{
+
+    // Use this for initialization
+    private void Start ()
+    {
+        using (BinaryReader reader = new BinaryReader (File.Open (Application.persistentDataPath + "/Isaca.vce", FileMode.Open)))
+        {
+            for (int i = 0; i < reader.BaseStream.Length; i += sizeof (int))
+            {
+                 int temp =  reader.ReadInt32();
+                Debug.Log(temp);
+            }
+        }
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+
+	}
+}
