@@ -31,6 +31,7 @@ public static class Player
     {
         var words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
         int frames = 1;
+        Action act = null;
         if (words.Length == 0)
             return false;
         try
@@ -40,21 +41,30 @@ public static class Player
                 case "click":
                     // a public method of the object itself (SetActive) or of one of its components
                     var target = Engine.Objects.FirstOrDefault (o => o.name == words[1]);
+                    if (target == null)
+                        return Say ("no object " + words[1]);
                     var args = words.Skip (3).Select (word => (object)bool.Parse (word)).ToArray ();
                     var types = args.Select (a => typeof (bool)).ToArray ();
                     var receiver = new object[] { target }.Concat (target.GetComponents<Component> ())
                         .FirstOrDefault (r => r.GetType ().GetMethod (words[2], types) != null);
                     if (receiver == null)
                         return Say ("no method " + words[2] + " on " + words[1]);
-                    receiver.GetType ().GetMethod (words[2], types).Invoke (receiver, args);
+                    act = () => receiver.GetType ().GetMethod (words[2], types).Invoke (receiver, args);
                     break;
                 case "swipe":
                     var swiped = GameObject.Find (words[1]);
+                    if (swiped == null)
+                        return Say ("no object " + words[1]);
                     var p = words.Skip (2).Select (float.Parse).ToArray ();
-                    foreach (var handler in swiped.GetComponents<IPointerDownHandler> ())
-                        handler.OnPointerDown (new PointerEventData { position = new Vector2 (p[0], p[1]) });
-                    foreach (var handler in swiped.GetComponents<IPointerUpHandler> ())
-                        handler.OnPointerUp (new PointerEventData { position = new Vector2 (p[2], p[3]) });
+                    var down = new PointerEventData { position = new Vector2 (p[0], p[1]) };
+                    var up = new PointerEventData { position = new Vector2 (p[2], p[3]) };
+                    act = () =>
+                    {
+                        foreach (var handler in swiped.GetComponents<IPointerDownHandler> ())
+                            handler.OnPointerDown (down);
+                        foreach (var handler in swiped.GetComponents<IPointerUpHandler> ())
+                            handler.OnPointerUp (up);
+                    };
                     break;
                 case "pinch":
                     float d = float.Parse (words[1]) / 2;
@@ -69,17 +79,18 @@ public static class Player
                     return Say ("unknown command: " + line);
             }
         }
-        catch (TargetInvocationException e)
-        {
-            Debug.LogException (e.InnerException);
-        }
-        catch (NullReferenceException) // no such object
-        {
-            return Say ("no object " + words[1]);
-        }
         catch (Exception)
         {
             return Say ("cannot read: " + line);
+        }
+        // logged as Unity logs what an event handler throws
+        try
+        {
+            act?.Invoke ();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException (e is TargetInvocationException ? e.InnerException : e);
         }
         for (int i = 0; i < frames; i++)
             Engine.Frame ();
