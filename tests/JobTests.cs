@@ -244,7 +244,7 @@ public class JobTests
         Assert.Equal (3.5f, Find ("EnlargeImage").transform.localScale.x);
         Run ("pinch -100");
         Assert.Equal (3f, Find ("EnlargeImage").transform.localScale.x);
-        // one touch, or two that stand still, is no pinch
+        // one touch, or two that do not move, is no pinch
         Input.touches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2 (9, 0) } };
         DetectTouchMovement.Calculate ();
         Assert.Equal (0, DetectTouchMovement.pinchDistanceDelta);

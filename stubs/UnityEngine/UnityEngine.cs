@@ -354,7 +354,7 @@ namespace UnityEngine
         public bool isDone { get { return progress >= 1; } }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved }
 
     public struct Touch
     {
