@@ -128,7 +128,7 @@ public class JobTests
         Assert.Equal (0.25f * 845, Find ("StatusPrecess").GetComponent<RectTransform> ().sizeDelta.x);
         Run ("frames 3");
         Assert.Equal ("Question 2/3", TextOf ("QuestionNumber"));
-        Assert.Same (settings, Settings.control);
+        Assert.Same (settings, GameObject.Find ("Settings").GetComponent<Settings> ());
         Assert.DoesNotContain (Engine.Objects, o => o.name == "StartControl");
     }
 
