@@ -45,11 +45,12 @@ public static class Player
                         return Say ("no object " + words[1]);
                     var args = words.Skip (3).Select (word => (object)bool.Parse (word)).ToArray ();
                     var types = args.Select (a => typeof (bool)).ToArray ();
-                    var receiver = new object[] { target }.Concat (target.GetComponents<Component> ())
-                        .FirstOrDefault (r => r.GetType ().GetMethod (words[2], types) != null);
-                    if (receiver == null)
+                    var call = new object[] { target }.Concat (target.GetComponents<Component> ())
+                        .Select (r => (receiver: r, method: r.GetType ().GetMethod (words[2], types)))
+                        .FirstOrDefault (c => c.method != null);
+                    if (call.method == null)
                         return Say ("no method " + words[2] + " on " + words[1]);
-                    act = () => receiver.GetType ().GetMethod (words[2], types).Invoke (receiver, args);
+                    act = () => call.method.Invoke (call.receiver, args);
                     break;
                 case "swipe":
                     var swiped = GameObject.Find (words[1]);
