@@ -9,7 +9,7 @@ public class readVCE : MonoBehaviour
     {
         using (BinaryReader reader = new BinaryReader (File.Open (Application.persistentDataPath + "/Isaca.vce", FileMode.Open)))
         {
-            for (int i = 0; i < reader.BaseStream.Length; i += sizeof (int))
+            for (int i = 0; i + sizeof (int) <= reader.BaseStream.Length; i += sizeof (int))
             {
                  int temp =  reader.ReadInt32();
                 Debug.Log(temp);
