@@ -96,7 +96,7 @@ public class StartControl : MonoBehaviour {
                     double temp = ((float)correct1 / (float)UserAnswers.Length) * 100;
                     score = System.Math.Round(temp, 2, System.MidpointRounding.AwayFromZero);
                     string TrueOrFalse = string.Empty;
-                    if (score > ((float)Settings.control.PassScores / (float)Settings.control.TotalScores) * 100)
+                    if (score >= ((float)Settings.control.PassScores / (float)Settings.control.TotalScores) * 100)
                     {
                         TrueOrFalse = "Pass";
                     }
@@ -148,7 +148,7 @@ public class StartControl : MonoBehaviour {
 
                     score = System.Math.Round(temp, 2, System.MidpointRounding.AwayFromZero);
                     string TrueOrFalse = string.Empty;
-                    if (score > ((float)Settings.control.PassScores / (float)Settings.control.TotalScores) * 100)
+                    if (score >= ((float)Settings.control.PassScores / (float)Settings.control.TotalScores) * 100)
                     {
                         TrueOrFalse = "Pass";
                     }

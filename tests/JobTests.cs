@@ -81,13 +81,13 @@ public class JobTests
     }
 
     [Fact]
-    public void EvaluatedSessionPassesOnlyAboveThePassMark ()
+    public void EvaluatedSessionPassesFromThePassMarkUp ()
     {
-        Save ("Practice1", Session (1, true, Correct));
-        Save ("Exam1", Session (1, true, "B", "AF", "C", "AD", "A"));
+        Save ("Practice1", Session (1, true, "B", "AF", "C", "AD", "A"));
+        Save ("Exam1", Session (1, true, "B", "AF", "C", "A", "A"));
         Launch ();
-        Assert.StartsWith ("Practice1 (Completed)\nScore: 100%, Pass\n", ItemText ("Practice1"));
-        Assert.StartsWith ("Exam1 (Completed)\nScore: 80%, Fail\n", ItemText ("Exam1"));
+        Assert.StartsWith ("Practice1 (Completed)\nScore: 80%, Pass\n", ItemText ("Practice1"));
+        Assert.StartsWith ("Exam1 (Completed)\nScore: 60%, Fail\n", ItemText ("Exam1"));
     }
 
     [Fact]
