@@ -313,6 +313,15 @@ public class StartControl : MonoBehaviour {
         Debug.Log ("admob inited -------------");
     }
 
+    void OnDestroy ()
+    {
+        if (ad != null)
+        {
+            ad.bannerEventHandler -= onBannerEvent;
+            ad.interstitialEventHandler -= onInterstitialEvent;
+        }
+    }
+
     public void ShowBannerAD ()
     {
         if (ad != null)

@@ -162,6 +162,9 @@ namespace UnityEngine
         {
             destroyed = true;
             Engine.Objects.Remove (this);
+            foreach (var behaviour in GetComponents<MonoBehaviour> ())
+                if (behaviour.awoken)
+                    behaviour.Send ("OnDestroy");
             foreach (var child in transform.children.ToArray ())
                 child.gameObject.Remove ();
         }
