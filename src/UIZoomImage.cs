@@ -16,7 +16,6 @@ public class UIZoomImage : MonoBehaviour {
     void LateUpdate ()
     {
         float scale = 0;
-        Quaternion rotation = transform.rotation;
         DetectTouchMovement.Calculate ();
         if (Mathf.Abs (DetectTouchMovement.pinchDistanceDelta) > 0)
             scale = DetectTouchMovement.pinchDistanceDelta;

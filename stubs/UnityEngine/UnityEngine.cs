@@ -249,7 +249,6 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform> ();
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3 (1, 1, 1);
-        public Quaternion rotation = new Quaternion (0, 0, 0, 1);
 
         public Transform parent { get { return parentTransform; } }
         public int childCount { get { return children.Count; } }
@@ -307,13 +306,6 @@ namespace UnityEngine
 
         public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-    }
-
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-
-        public Quaternion (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
     }
 
     public static class Mathf
