@@ -11,8 +11,7 @@ public class readVCE : MonoBehaviour
         {
             for (int i = 0; i + sizeof (int) <= reader.BaseStream.Length; i += sizeof (int))
             {
-                 int temp =  reader.ReadInt32();
-                Debug.Log(temp);
+                Debug.Log(reader.ReadInt32());
             }
         }
 	}
