@@ -13,7 +13,7 @@ public class Msg_ExamStart : MonoBehaviour {
         Exam.text = Settings.control.ExamName;
         Questions.text = Settings.control.ExamQuestions.ToString();
         Length.text = ((int)(Settings.control.ExamTime / 60)).ToString() + " mins";
-        Pass.text = System.Math.Round(System.Convert.ToDouble((float)Settings.control.PassScores / (float)Settings.control.TotalScores * 100), 2, System.MidpointRounding.AwayFromZero).ToString() + "%"; 
+        Pass.text = System.Math.Round((float)Settings.control.PassScores / Settings.control.TotalScores * 100, 2, System.MidpointRounding.AwayFromZero).ToString() + "%"; 
     }
 	
 	// Update is called once per frame
