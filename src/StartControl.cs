@@ -92,11 +92,9 @@ public class StartControl : MonoBehaviour {
                 }
                 if (IsEvaluated)
                 {
-                    double score = 0;
-                    double temp = ((float)correct1 / (float)UserAnswers.Length) * 100;
-                    score = System.Math.Round(temp, 2, System.MidpointRounding.AwayFromZero);
+                    double score = System.Math.Round((float)correct1 / UserAnswers.Length * 100, 2, System.MidpointRounding.AwayFromZero);
                     string TrueOrFalse = string.Empty;
-                    if (score >= ((float)Settings.control.PassScores / (float)Settings.control.TotalScores) * 100)
+                    if (score >= (float)Settings.control.PassScores / Settings.control.TotalScores * 100)
                     {
                         TrueOrFalse = "Pass";
                     }
@@ -143,12 +141,9 @@ public class StartControl : MonoBehaviour {
                 }
                 if (IsEvaluated)
                 {
-                    double score = 0;
-                    double temp = ((float)correct2 / (float)UserAnswers.Length) * 100;
-
-                    score = System.Math.Round(temp, 2, System.MidpointRounding.AwayFromZero);
+                    double score = System.Math.Round((float)correct2 / UserAnswers.Length * 100, 2, System.MidpointRounding.AwayFromZero);
                     string TrueOrFalse = string.Empty;
-                    if (score >= ((float)Settings.control.PassScores / (float)Settings.control.TotalScores) * 100)
+                    if (score >= (float)Settings.control.PassScores / Settings.control.TotalScores * 100)
                     {
                         TrueOrFalse = "Pass";
                     }
