@@ -125,7 +125,6 @@ public class StartControl : MonoBehaviour {
                 Load(fileName.Substring(fileName.IndexOf("Exam")));
                 int unanswer2 = 0;
                 int correct2 = 0;
-                string correctList = string.Empty;
                 for (int i = 0; i < UserAnswers.Length; i++)
                 {
                     if (UserAnswers[i] == string.Empty)
@@ -135,7 +134,6 @@ public class StartControl : MonoBehaviour {
                     else if (checkIfAnswerCorrect(UserAnswers[i], selectAnswers[i]))
                     {
                         correct2++;
-                        correctList += i + ",";
                     }
 
                 }
