@@ -9,7 +9,7 @@ using Xunit;
 // the scripts keep static singletons
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// Each job of ../shared/JOBS.md through the player's own scenes and commands, then the rules they rest on.
+// What the app does, through the player's own scenes and commands, then the rules it rests on.
 public class JobTests
 {
     static readonly string[] Correct = { "B", "AF", "C", "AD", "E" };
